@@ -83,9 +83,7 @@ public class ActorControl : MonoBehaviour {
 	
 	public void ChangeEmotion(GlobalEnum.ActorEmotion tempEmo)
 	{		
-		// This name matches no coroutine, so the emotion blend already running is not stopped and
-		// can overlap a new one.
-		StopCoroutine("ChangeWeightSmooth");
+		StopCoroutine("ChangeEmotionWeightSmooth");
 
 		// pomeranje vrednosti
 		emoCurrent = emoToChange;
@@ -282,6 +280,9 @@ public class ActorControl : MonoBehaviour {
 		case "DoubleBun":
 			currentHair = hair.doubleBun;
 			break;
+		default:
+			type = "Straight";
+			break;
 		}
 		
 		// reset haira
@@ -331,6 +332,9 @@ public class ActorControl : MonoBehaviour {
 			break;
 		case "Romantic":
 			currentClothes = clothes.romantic;
+			break;
+		default:
+			type = "Casual";
 			break;
 		}
 		

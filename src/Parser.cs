@@ -43,7 +43,7 @@ public class Parser
 		line.actor = xmlLine.Attribute("actor").Value.ToString();
 		line.textLine = xmlLine.Value.ToString();
 
-		line.emotion = (GlobalEnum.ActorEmotion)GlobalEnum.GetEnumType(xmlLine.Attribute("emotion").Value, typeof(GlobalEnum.ActorEmotion));
+		line.emotion = (GlobalEnum.ActorEmotion)ActorControl.GetEnumType(xmlLine.Attribute("emotion").Value, typeof(GlobalEnum.ActorEmotion));
 
 		if(xmlLine.Attribute("action") != null){
 			// Several actions can sit in one attribute, split by '#'; each part becomes its own
@@ -244,7 +244,7 @@ public class Parser
 			StoryChapter tempChapter = new StoryChapter();
 
 			tempChapter.name = chapter.Attribute("name").Value.ToString();
-			GlobalEnum.ChapterStatus state = (GlobalEnum.ChapterStatus)GlobalEnum.GetEnumType(chapter.Attribute("state").Value, typeof(GlobalEnum.ChapterStatus));
+			GlobalEnum.ChapterStatus state = (GlobalEnum.ChapterStatus)ActorControl.GetEnumType(chapter.Attribute("state").Value, typeof(GlobalEnum.ChapterStatus));
 
 			// Promotion chapters have no scenes; they only hold store links and ignore saved
 			// status.
@@ -340,7 +340,7 @@ public class Parser
 		foreach (var storyItem in storyItems){
 
 			string typeStoryItem = storyItem.Attribute("type").Value.ToString();
-			GlobalEnum.StoryItemType typeItem = (GlobalEnum.StoryItemType)GlobalEnum.GetEnumType(typeStoryItem, typeof(GlobalEnum.StoryItemType));
+			GlobalEnum.StoryItemType typeItem = (GlobalEnum.StoryItemType)ActorControl.GetEnumType(typeStoryItem, typeof(GlobalEnum.StoryItemType));
 
 			// FORMIRANJE STORY ITEMA
 			StoryItem tempStoryItem = null;
