@@ -11,6 +11,5 @@ public class BackgroundController : MonoBehaviour {
 	public void SetPrologue(int status)
 	{
 		transform.Find("Prologue").gameObject.SetActive(status == 1);
-		Debug.Log("Prologue " + status);
 	}
 }

@@ -138,6 +138,10 @@ namespace UnityEngine
 		public void SetActive(bool value)
 		{
 			bool wasActive = activeInHierarchy;
+			if (value != activeSelf)
+			{
+				Debug.Log(name + (value ? " shown" : " hidden"));
+			}
 			activeSelf = value;
 			if (!wasActive && activeInHierarchy)
 			{
