@@ -51,9 +51,16 @@ public static class Layouts
 			}
 			string[] names = words[0].Split('.');
 			Component component = Runner.Find(typeof(Aplikacija).Assembly.GetType(names[0], true));
-			MethodInfo method = component.GetType().GetMethod(names[1]);
-			object[] parameters = method.GetParameters().Select(p => p.ParameterType == typeof(int) ? (object)int.Parse(argument) : argument).ToArray();
-			method.Invoke(component, parameters);
+			MethodInfo method = component == null ? null : component.GetType().GetMethod(names[1]);
+			if (method == null)
+			{
+				Debug.LogError("Tap " + tap + ": no such component or method in the loaded scenes");
+			}
+			else
+			{
+				object[] parameters = method.GetParameters().Select(p => p.ParameterType == typeof(int) ? (object)int.Parse(argument) : argument).ToArray();
+				method.Invoke(component, parameters);
+			}
 		}
 		catch (Exception e)
 		{

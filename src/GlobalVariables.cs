@@ -14,9 +14,20 @@ public static class GlobalVariables
 	/// </summary>
 	public static int isNextScene;
 
+	/// <summary>
+	/// Makes the book's scene "scene_" + num current, in whichever chapter it is.
+	/// </summary>
 	public static void SetNextScene(string num)
 	{
-		storyBook.SetCurrentScene("scene_" + num);
+		foreach (StoryChapter chapter in storyBook.listChapter)
+		{
+			StoryScene scene = chapter.listStoryScene.Find(s => s.nameScene == "scene_" + num);
+			if (scene != null)
+			{
+				storyBook.currentChapter = chapter;
+				storyBook.currentScene = scene;
+			}
+		}
 	}
 
 	/// <summary>

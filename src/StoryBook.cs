@@ -30,22 +30,6 @@ public class StoryBook
 	}
 
 	/// <summary>
-	/// Makes the scene of that name current, in whichever chapter it is.
-	/// </summary>
-	public void SetCurrentScene(string nameScene)
-	{
-		foreach (StoryChapter chapter in listChapter)
-		{
-			StoryScene scene = chapter.listStoryScene.Find(s => s.nameScene == nameScene);
-			if (scene != null)
-			{
-				currentChapter = chapter;
-				currentScene = scene;
-			}
-		}
-	}
-
-	/// <summary>
 	/// numChapter is the list index of the chapter after the finished one; a Locked one becomes
 	/// FreeToUnlock.
 	/// </summary>

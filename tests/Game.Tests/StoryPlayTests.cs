@@ -56,11 +56,16 @@ public class StoryPlayTests : GameTest
 		Assert.Equal(new[] { "SportBody", "BunHairFront", "Style3LipUp" }, new[] { Mesh(me, "Body"), Mesh(me, "Head/Hair/HairFront"), Mesh(me, "Head/LipUp") });
 
 		actorManager.SetCurrentActor("Anna", Emotion.Joy);
+		Runner.Run(2);
+		Assert.Equal(1, Weight(anna, "Talk"));
 		doAction("AnimationActor_Wave");
 		doAction("AnimationActorStop_Idle");
 		Assert.Equal("Idle", GlobalVariables.strAnimActor);
 		Assert.Equal(1, Count("AnnaBody trigger Wave"));
 		Assert.Equal(2, Count("AnnaBody trigger Idle"));
+		actorManager.SetCurrentActor("Narator", Emotion.Normal);
+		Runner.Run(1);
+		Assert.Equal(0, Weight(anna, "Talk"));
 
 		foreach (string trigger in new[] { "PhotoAnim", "FoundItem", "Unconscios", "MomentAnim", "Moment2Anim", "MomentAnimShare" })
 		{
