@@ -97,7 +97,7 @@ public static class Layouts
 	/// A character prefab: the root's Animator shows it, the first grandchild has ActorControl and
 	/// an Animator whose layers are the emotions, Talk and StraightEyes.
 	/// </summary>
-	public static GameObject Character(GameObject parent, string name)
+	static GameObject Character(GameObject parent, string name)
 	{
 		GameObject root = Make(parent, name);
 		root.AddComponent<Animator>();

@@ -332,10 +332,7 @@ namespace UnityEngine
 
 		public void StopCoroutine(string methodName)
 		{
-			foreach (Runner.Routine routine in Runner.routines.Where(r => r.owner == this && r.name == methodName).ToArray())
-			{
-				Runner.End(routine);
-			}
+			Runner.routines.RemoveAll(r => r.owner == this && r.name == methodName);
 		}
 
 		public void Invoke(string methodName, float time)

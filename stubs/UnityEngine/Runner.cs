@@ -43,7 +43,7 @@ namespace UnityEngine
 		/// </summary>
 		public static void Reset()
 		{
-			objects.ToArray().ToList().ForEach(Object.DestroyImmediate);
+			objects.ToList().ForEach(Object.DestroyImmediate);
 			starts.Clear();
 			routines.Clear();
 			invokes.Clear();
@@ -103,7 +103,7 @@ namespace UnityEngine
 					call.owner.Send(call.method);
 				}
 			}
-			destroyQueue.ToArray().ToList().ForEach(Object.DestroyImmediate);
+			destroyQueue.ToList().ForEach(Object.DestroyImmediate);
 			destroyQueue.Clear();
 			LoadPending();
 		}
@@ -120,13 +120,8 @@ namespace UnityEngine
 			routine.wakeAt = wait == null ? 0 : Time.time + wait.seconds;
 			if (!more)
 			{
-				End(routine);
+				routines.Remove(routine);
 			}
-		}
-
-		internal static void End(Routine routine)
-		{
-			routines.Remove(routine);
 		}
 
 		/// <summary>
