@@ -244,8 +244,8 @@ public class NativeManager : MonoBehaviour
             listScrollIems.Remove(nativeItem);
             nativeItem.transform.SetParent(null);
             nativeItem.transform.localPosition = new Vector3(0, 0, nativeItem.transform.localPosition.z);
-            // Only the last item is kept for the delayed destroy, so two removals within 0.1 s
-            // destroy only the second.
+            // A removed item still waiting for its delayed destroy goes now.
+            DestroyItemScroll();
             itemToDestroy = nativeItem;
             Invoke("DestroyItemScroll", 0.1f);
 
@@ -288,6 +288,7 @@ public class NativeManager : MonoBehaviour
             listScrollIems.Remove(nativeItem);
             nativeItem.transform.SetParent(null);
             nativeItem.transform.localPosition = new Vector3(0, 0, nativeItem.transform.localPosition.z);
+            DestroyItemScroll();
             itemToDestroy = nativeItem;
             Invoke("DestroyItemScroll", 0.1f);
 

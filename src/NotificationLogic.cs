@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class NotificationLogic : MonoBehaviour
@@ -142,9 +143,8 @@ public class NotificationLogic : MonoBehaviour
         else
         {
             SendNotification(("chapter" + chapterName), GetChapterDurationInSeconds(chapterName));
-            // Stored in the current culture's format and parsed back with the same culture; a
-            // change of device locale can make DateTime.Parse throw.
-            PlayerPrefs.SetString(key, System.DateTime.Now.ToString());
+            // Stored in the invariant format, so a change of device locale still parses it.
+            PlayerPrefs.SetString(key, System.DateTime.Now.ToString(CultureInfo.InvariantCulture));
             PlayerPrefs.Save();
         }
     }
@@ -157,7 +157,7 @@ public class NotificationLogic : MonoBehaviour
         {
             string value = PlayerPrefs.GetString(key);
 
-            DateTime dtparser = DateTime.Parse(value);
+            DateTime dtparser = DateTime.Parse(value, CultureInfo.InvariantCulture);
             return dtparser;
         }
         else

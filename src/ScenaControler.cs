@@ -58,6 +58,11 @@ public class ScenaControler : MonoBehaviour
 
     void Start()
     {
+        // Awake sent a cold start to "Start" and set nothing up.
+        if (_menuManager == null)
+        {
+            return;
+        }
         string temp = SceneManager.GetActiveScene().name;
 
         if (temp != "MainMenu")

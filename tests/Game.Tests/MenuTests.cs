@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -123,6 +124,10 @@ public class MenuTests : GameTest
 		Assert.Equal(new[] { "05 s", "01:05 min", "1:01 h" }, new[] { 5, 65, 3660 }.Select(notificationLogic.GetFormatedTime));
 
 		notificationLogic.SetChapterDuration("3", 1);
+		CultureInfo.CurrentCulture = new CultureInfo("ko-KR");
+		Assert.InRange(notificationLogic.CheckChapterTime("3"), 3598, 3600);
+		// The phone's region changes after the time was stored.
+		CultureInfo.CurrentCulture = new CultureInfo("en-US");
 		Assert.InRange(notificationLogic.CheckChapterTime("3"), 3598, 3600);
 		Assert.Equal(3600, AndroidJavaObject.notifications[1112333].Value);
 		AndroidJavaObject.notifications.Clear();
