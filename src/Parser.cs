@@ -40,15 +40,15 @@ public class Parser
 	private static Line GetLine( XElement xmlLine)
 	{
 		Line line = new Line();
-		line.actor = xmlLine.Attribute("actor").Value.ToString();
-		line.textLine = xmlLine.Value.ToString();
+		line.actor = xmlLine.Attribute("actor").Value;
+		line.textLine = xmlLine.Value;
 
 		line.emotion = (GlobalEnum.ActorEmotion)ActorControl.GetEnumType(xmlLine.Attribute("emotion").Value, typeof(GlobalEnum.ActorEmotion));
 
 		if(xmlLine.Attribute("action") != null){
 			// Several actions can sit in one attribute, split by '#'; each part becomes its own
 			// ActionStory in the same order.
-			string[] actions = xmlLine.Attribute("action").Value.ToString().Split('#');
+			string[] actions = xmlLine.Attribute("action").Value.Split('#');
 			foreach(string str in actions)
 			{
 				ActionStory action = new ActionStory();
@@ -94,14 +94,14 @@ public class Parser
 	private static Answer GetAnswer(XElement xmlAnswer)
 	{
 		Answer answer = new Answer();
-		answer.tex = xmlAnswer.Attribute("tex").Value.ToString();
+		answer.tex = xmlAnswer.Attribute("tex").Value;
 		// Index into the listResponses of the same Choices; range is checked by GetChoices, not
 		// here.
-		answer.idResponse = int.Parse(xmlAnswer.Attribute("idResponse").Value.ToString());
-		answer.textAnswer = xmlAnswer.Value.ToString();
+		answer.idResponse = int.Parse(xmlAnswer.Attribute("idResponse").Value);
+		answer.textAnswer = xmlAnswer.Value;
 		
 		if(xmlAnswer.Attribute("action") != null){
-			string[] actions = xmlAnswer.Attribute("action").Value.ToString().Split('#');
+			string[] actions = xmlAnswer.Attribute("action").Value.Split('#');
 			foreach(string str in actions)
 			{
 				ActionStory action = new ActionStory();
@@ -119,7 +119,7 @@ public class Parser
 	private static Response GetResponse(XElement xmlResponse)
 	{
 		Response response = new Response();
-		response.index = int.Parse(xmlResponse.Attribute("index").Value.ToString());
+		response.index = int.Parse(xmlResponse.Attribute("index").Value);
 		IEnumerable<XElement> linesResponse = xmlResponse.Elements("line");
 		foreach (var lineResponse in linesResponse)
 		{
@@ -243,7 +243,7 @@ public class Parser
 		foreach (var chapter in chapters){
 			StoryChapter tempChapter = new StoryChapter();
 
-			tempChapter.name = chapter.Attribute("name").Value.ToString();
+			tempChapter.name = chapter.Attribute("name").Value;
 			GlobalEnum.ChapterStatus state = (GlobalEnum.ChapterStatus)ActorControl.GetEnumType(chapter.Attribute("state").Value, typeof(GlobalEnum.ChapterStatus));
 
 			// Promotion chapters have no scenes; they only hold store links and ignore saved
@@ -262,8 +262,8 @@ public class Parser
 				// citanje iz fajla -  scene
 				IEnumerable<XElement> scenes = chapter.Elements("scene");
 				foreach (var scene in scenes){
-					string sceneName = scene.Attribute("name").Value.ToString();
-					int numOfCharacter = int.Parse(scene.Attribute("numOfCharacter").Value.ToString());
+					string sceneName = scene.Attribute("name").Value;
+					int numOfCharacter = int.Parse(scene.Attribute("numOfCharacter").Value);
 					
 					StoryScene tempScene = new StoryScene();
 					tempScene.nameChapter = tempChapter.name;
@@ -273,8 +273,8 @@ public class Parser
 				}
 			}else{
 				tempChapter.state = state;
-				tempChapter.linkgp = chapter.Element("linkgp").Attribute("url").Value.ToString();
-				tempChapter.linkios = chapter.Element("linkios").Attribute("url").Value.ToString();
+				tempChapter.linkgp = chapter.Element("linkgp").Attribute("url").Value;
+				tempChapter.linkios = chapter.Element("linkios").Attribute("url").Value;
 			}
 			
 			GlobalVariables.storyBook.listChapter.Add(tempChapter);
@@ -339,7 +339,7 @@ public class Parser
 		IEnumerable<XElement> storyItems = xmlScene.Elements("storyItem");
 		foreach (var storyItem in storyItems){
 
-			string typeStoryItem = storyItem.Attribute("type").Value.ToString();
+			string typeStoryItem = storyItem.Attribute("type").Value;
 			GlobalEnum.StoryItemType typeItem = (GlobalEnum.StoryItemType)ActorControl.GetEnumType(typeStoryItem, typeof(GlobalEnum.StoryItemType));
 
 			// FORMIRANJE STORY ITEMA
