@@ -78,7 +78,7 @@ public class ActionManager : MonoBehaviour {
 				case "ClockAnima":
 					// Only the exact text "On" turns the clock animation on; anything else turns
 					// it off.
-					_actorManager.AnimationClock(action.listParameter[0] == "On" ? true : false);
+					_actorManager.AnimationClock(action.listParameter[0] == "On");
 					break;
 				case "ShowChoiceser":
 					_storyManager.ShowChoiceser();

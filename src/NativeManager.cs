@@ -33,8 +33,7 @@ public class NativeManager : MonoBehaviour
     {
         outScreenParent = GameObject.Find("Canvas/NativeAdsMasterHolder").transform;
         scrollParent = GameObject.Find("Canvas/NativeAdsMasterHolder/NativeAdsScrollHolder").transform;
-        var temp = GameObject.Find("Canvas").transform.Find("MainMenu").Find("NativeAdsHolder");
-        mainMenuHolder = temp;
+        mainMenuHolder = GameObject.Find("Canvas").transform.Find("MainMenu").Find("NativeAdsHolder");
     }
 
     void Start()
@@ -310,7 +309,7 @@ public class NativeManager : MonoBehaviour
     /// </summary>
     public void LoadedNative(NativeAdTest nativeAd)
     {
-        if (nativeAd != null && nativeAd.GetComponent<NativeAdTest>().isLoaded)
+        if (nativeAd != null && nativeAd.isLoaded)
         {
             if (nativeAd.name == "NativeAdCover" || nativeAd.name == "NativeAdCover2")
             {

@@ -157,8 +157,7 @@ public class NotificationLogic : MonoBehaviour
         {
             string value = PlayerPrefs.GetString(key);
 
-            DateTime dtparser = DateTime.Parse(value, CultureInfo.InvariantCulture);
-            return dtparser;
+            return DateTime.Parse(value, CultureInfo.InvariantCulture);
         }
         else
         {

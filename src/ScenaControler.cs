@@ -158,13 +158,6 @@ public class ScenaControler : MonoBehaviour
 
     public void GoToNextSceneAfterAnima()
     {
-        int indexCurrent = GlobalVariables.storyBook.GetCurrentNumOfScene();
-
-        // This clamp's result is not used; the scene to load comes from GetCurrentScene.
-        if (indexCurrent < 0 || indexCurrent > 8)
-        {
-            indexCurrent = 0;
-        }
         SceneManager.LoadScene(GlobalVariables.storyBook.GetCurrentScene().nameScene);
     }
 
