@@ -238,8 +238,8 @@ public class NativeManager : MonoBehaviour
 		Debug.Log("RemoveItemScroll");
         if (nativeItem != null)
         {
-            string[] poTextName = nativeItem.name.Split('_');
-            Transform poTransform = nativeItem.transform.parent;
+            string[] nameParts = nativeItem.name.Split('_');
+            Transform oldParent = nativeItem.transform.parent;
             listScrollIems.Remove(nativeItem);
             nativeItem.transform.SetParent(null);
             nativeItem.transform.localPosition = new Vector3(0, 0, nativeItem.transform.localPosition.z);
@@ -252,9 +252,9 @@ public class NativeManager : MonoBehaviour
 
 
             int index = -1;
-            if (poTextName.Length > 1)
+            if (nameParts.Length > 1)
             {
-                index = int.Parse(poTextName[1]);
+                index = int.Parse(nameParts[1]);
             }
             else
             {
@@ -266,8 +266,8 @@ public class NativeManager : MonoBehaviour
                 NativeAdTest nativeAd = item.GetComponent<NativeAdTest>();
                 if (nativeAd.isLoaded && !nativeAd.isDirty && item.transform.parent.name == "NativeAdsScrollHolder")
                 {
-                    item.transform.SetParent(poTransform);
-                    item.transform.localScale = poTransform.GetChild(0).localScale;
+                    item.transform.SetParent(oldParent);
+                    item.transform.localScale = oldParent.GetChild(0).localScale;
                     // The "c" prefix keeps Split('_') giving the same index on the next removal.
                     item.transform.name = "cNativeAd_" + index;
                     item.transform.SetSiblingIndex(index);

@@ -216,25 +216,25 @@ public class NotificationLogic : MonoBehaviour
     {
         if (second < 60)
         {
-            return CheckBitNumber(second) + " s";
+            return PadTwoDigits(second) + " s";
         }
         if (second < 3600)
         {
             int min = second / 60;
-            return CheckBitNumber(min) + ":" + CheckBitNumber(second % 60) + " min";
+            return PadTwoDigits(min) + ":" + PadTwoDigits(second % 60) + " min";
         }
         else
         {
             int hour = second / 3600;
             int min = (second % 3600) / 60;
-            return hour + ":" + CheckBitNumber(min) + " h";
+            return hour + ":" + PadTwoDigits(min) + " h";
         }
     }
 
     /// <summary>
     /// Zero-pads to two digits; negative values also receive a leading "0".
     /// </summary>
-    public string CheckBitNumber(int value)
+    public string PadTwoDigits(int value)
     {
         if (value < 10)
         {

@@ -63,15 +63,15 @@ public class ScenaControler : MonoBehaviour
         {
             return;
         }
-        string temp = SceneManager.GetActiveScene().name;
+        string sceneName = SceneManager.GetActiveScene().name;
 
-        if (temp != "MainMenu")
+        if (sceneName != "MainMenu")
         {
             // Zatamnjenje na ulasku u scenu
             _menuManager.PlayOpenSingleAnimaton(blackCover.GetComponent<Animator>());
             
             //  Menjamo chapter kada se zavrsi chapter scenama (END_MENU)
-            if (temp == "EndMenu_1")
+            if (sceneName == "EndMenu_1")
             {
                 PlayerPrefs.SetInt("Chapter1Completed", 1);
 
@@ -84,7 +84,7 @@ public class ScenaControler : MonoBehaviour
                 btnEmpty.GetComponent<ScrolItemChapter>().SetData(GlobalVariables.storyBook.listChapter[1]);
 
             }
-            else if (temp.Contains("EndMenu_"))
+            else if (sceneName.Contains("EndMenu_"))
             {
                 // The text after "EndMenu_" (8 characters) is the chapter number, so "EndMenu_3"
                 // gives 3.
@@ -100,19 +100,19 @@ public class ScenaControler : MonoBehaviour
                 // Index numChapter is the following chapter in the zero-based list.
                 btnEmpty.GetComponent<ScrolItemChapter>().SetData(GlobalVariables.storyBook.listChapter[numChapter]);
             }
-            else if(temp != "scene_0" && temp != "scene_6" && temp != "scene_8" &&
-                temp != "scene_13" && temp != "scene_14" && temp != "scene_17")
+            else if(sceneName != "scene_0" && sceneName != "scene_6" && sceneName != "scene_8" &&
+                sceneName != "scene_13" && sceneName != "scene_14" && sceneName != "scene_17")
             {
                 RewardAndInterstitialAds.Instance.ShowAds("SCENE");
             }
                         
             // Preloaded here so the ad is ready before the chapter ends.
-            if (temp == "scene_10" || temp == "scene_18")
+            if (sceneName == "scene_10" || sceneName == "scene_18")
             {
                 RewardAndInterstitialAds.Instance.LoadAds("CHAPTER");
             }
 
-            if (temp.Contains("scene_"))
+            if (sceneName.Contains("scene_"))
             {
                 RewardAndInterstitialAds.Instance.LoadAds("EXIT");
             }
